@@ -232,10 +232,11 @@ namespace Ixlelin.UserPanel
             
             UID08025AE oUID08025AE = _UID08025AM.UserDefine(_XEventArgs, _UID08025AV.Entity ); 
 
-            // Unlike the other actions, this path never commits; whatever the custom action writes
-            // depends on the model or on how Close treats an open transaction.
+            // Like the other actions, a success commits what the custom action wrote.
             if (oUID08025AE.Exceptions.Count == 0) 
             {
+                base.Trans.Commit();
+
                 _UID08025AV.Entity = oUID08025AE;
                 _UID08025AV.ZZVIEW_STATUS_CODE = _UID08025AV.ZZEventStatus;
                 _UID08025AV.ZZVIEW_STAGEU_CODE = _UID08025AV.ZZEventStage;
