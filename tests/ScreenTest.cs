@@ -51,7 +51,7 @@ namespace UID08025A.Tests
         /// <summary>A request to the screen; pairs of name and value, as a post or a link gives them.</summary>
         protected static String Open(params String[] pairs)
         {
-            String query = "ZZLiveBlock=DEMO";
+            String query = pairs.Contains("ZZLiveBlock") ? "" : "ZZLiveBlock=DEMO";
             for (int i = 0; i < pairs.Length; i += 2) { query += "&" + pairs[i] + "=" + HttpUtility.UrlEncode(pairs[i + 1]); }
             StringWriter output = new StringWriter();
             HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/UID08025A.aspx", query), new HttpResponse(output));
