@@ -18,7 +18,7 @@ setup() {
     local version
     version="$(ls /etc/postgresql | sort -V | tail -1)"
     pg_ctlcluster "$version" main start 2>/dev/null || true
-    until pg_isready -q -h localhost; do sleep 1; done
+    for _ in $(seq 60); do pg_isready -q -h localhost && break; sleep 1; done
     runuser -u postgres -- psql -q -tAc "SELECT 1 FROM pg_roles WHERE rolname = 'erp'" | grep -q 1 \
         || runuser -u postgres -- psql -q -c "CREATE ROLE erp LOGIN PASSWORD 'erp'"
     for db in erp erp_test; do

@@ -46,7 +46,7 @@ namespace Dot.StreamObject
         }
 
         /// <summary>Quotes a column or table name, "TABLE.COLUMN" or "COLUMN".</summary>
-        public static String Name(String name)
+        internal static String Name(String name)
         {
             return String.Join(".", name.Split('.').Select(p => "\"" + p.Trim().ToLowerInvariant().Replace("\"", "\"\"") + "\""));
         }
@@ -226,7 +226,7 @@ namespace Dot.StreamObject
         }
 
         /// <summary>The primary key columns of a table, from the database's catalog.</summary>
-        public List<String> PrimaryKey(String table)
+        internal List<String> PrimaryKey(String table)
         {
             List<String> keys;
             if (!_Keys.TryGetValue(table, out keys))
