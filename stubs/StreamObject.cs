@@ -1,6 +1,7 @@
 // Replaces the framework's data layer (Dot.StreamObject) for this program: entities mapped by
 // attribute onto PostgreSQL tables, read and written through Npgsql with parameters.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;
@@ -128,7 +129,7 @@ namespace Dot.StreamObject
             EntityMap map = EntityMap.Of(EntityType);
             SQLText sql = new SQLText("");
             String where = _Condition.Where(sql);
-            sql.Text = "SELECT " + String.Join(", ", map.Columns.Select(c => SQLText.Name(c.Value))) + " FROM " + SQLText.Name(map.Table)
+            sql.Text = map.Select
                 + (where != "" ? " WHERE " + where : "")
                 + (_OrderBy.Count > 0 ? " ORDER BY " + String.Join(", ", _OrderBy) : "")
                 + (top > 0 ? " LIMIT " + top : "");
@@ -139,20 +140,31 @@ namespace Dot.StreamObject
     /// <summary>The table and columns of an entity type, from its properties' AttributeMapping.</summary>
     internal class EntityMap
     {
+        private static ConcurrentDictionary<Type, EntityMap> MAPS = new ConcurrentDictionary<Type, EntityMap>();
+
         public String Table = "";
         public List<KeyValuePair<PropertyInfo, String>> Columns = new List<KeyValuePair<PropertyInfo, String>>();
 
+        /// <summary>"SELECT the columns FROM the table".</summary>
+        public String Select
+        {
+            get { return "SELECT " + String.Join(", ", Columns.Select(c => SQLText.Name(c.Value))) + " FROM " + SQLText.Name(Table); }
+        }
+
         public static EntityMap Of(Type type)
         {
-            EntityMap map = new EntityMap();
-            foreach (PropertyInfo p in type.GetProperties())
+            return MAPS.GetOrAdd(type, t =>
             {
-                AttributeMapping a = p.GetCustomAttribute<AttributeMapping>();
-                if (a == null) { continue; }
-                map.Table = a.TableName;
-                map.Columns.Add(new KeyValuePair<PropertyInfo, String>(p, a.ColumnName));
-            }
-            return map;
+                EntityMap map = new EntityMap();
+                foreach (PropertyInfo p in t.GetProperties())
+                {
+                    AttributeMapping a = p.GetCustomAttribute<AttributeMapping>();
+                    if (a == null) { continue; }
+                    map.Table = a.TableName;
+                    map.Columns.Add(new KeyValuePair<PropertyInfo, String>(p, a.ColumnName));
+                }
+                return map;
+            });
         }
     }
 
@@ -171,7 +183,10 @@ namespace Dot.StreamObject
             _DbName = dbName;
         }
 
-        /// <summary>Runs one statement; a context that is not writeable opens a pooled connection for it.</summary>
+        /// <summary>
+        /// Runs one statement, DateTime.MinValue bound as NULL; a context that is not writeable opens
+        /// a pooled connection for it.
+        /// </summary>
         internal T Run<T>(SQLText sql, Func<NpgsqlCommand, T> body)
         {
             NpgsqlConnection conn = _Connection;
@@ -188,7 +203,9 @@ namespace Dot.StreamObject
                 {
                     for (int i = 0; i < sql.Values.Count; i++)
                     {
-                        cmd.Parameters.AddWithValue("p" + i, sql.Values[i] ?? DBNull.Value);
+                        object value = sql.Values[i];
+                        bool empty = value == null || (value is DateTime && (DateTime)value == DateTime.MinValue);
+                        cmd.Parameters.AddWithValue("p" + i, empty ? DBNull.Value : value);
                     }
                     return body(cmd);
                 }
@@ -260,7 +277,7 @@ namespace Dot.StreamObject
         {
             EntityMap map = EntityMap.Of(entity.GetType());
             SQLText sql = new SQLText("");
-            sql.Text = "SELECT " + String.Join(", ", map.Columns.Select(c => SQLText.Name(c.Value))) + " FROM " + SQLText.Name(map.Table)
+            sql.Text = map.Select
                 + " WHERE " + KeyWhere(map, entity, sql);
             List<String> names = new List<String>();
             List<object[]> rows = Query(sql, 1, names);
@@ -277,13 +294,13 @@ namespace Dot.StreamObject
             {
                 List<String> keys = PrimaryKey(map.Table);
                 String set = String.Join(", ", map.Columns.Where(c => !keys.Contains(c.Value.ToUpperInvariant()))
-                    .Select(c => SQLText.Name(c.Value) + " = " + sql.Add(Value(c.Key, entity))));
+                    .Select(c => SQLText.Name(c.Value) + " = " + sql.Add(c.Key.GetValue(entity))));
                 sql.Text = "UPDATE " + SQLText.Name(map.Table) + " SET " + set + " WHERE " + KeyWhere(map, entity, sql);
             }
             else
             {
                 sql.Text = "INSERT INTO " + SQLText.Name(map.Table) + " (" + String.Join(", ", map.Columns.Select(c => SQLText.Name(c.Value)))
-                    + ") VALUES (" + String.Join(", ", map.Columns.Select(c => sql.Add(Value(c.Key, entity)))) + ")";
+                    + ") VALUES (" + String.Join(", ", map.Columns.Select(c => sql.Add(c.Key.GetValue(entity)))) + ")";
             }
             Execute(sql);
             entity.Verified = true;
@@ -322,13 +339,7 @@ namespace Dot.StreamObject
         {
             List<String> keys = PrimaryKey(map.Table);
             return String.Join(" AND ", map.Columns.Where(c => keys.Contains(c.Value.ToUpperInvariant()))
-                .Select(c => SQLText.Name(c.Value) + " = " + sql.Add(Value(c.Key, entity))));
-        }
-
-        private static object Value(PropertyInfo property, EntityObject entity)
-        {
-            object value = property.GetValue(entity);
-            return (value is DateTime && (DateTime)value == DateTime.MinValue) ? null : value;
+                .Select(c => SQLText.Name(c.Value) + " = " + sql.Add(c.Key.GetValue(entity))));
         }
 
         private List<EntityObject> Read(Type type, SQLText sql)

@@ -60,7 +60,7 @@ namespace Ixlelin.UserDefine
                 + "TRANS_QTY, TRANS_QTY2, CCY_CODE, XCHG_RATE, UNIT_PRICE, REFX_NO, TRANS_UDFX1, TRANS_UDFX2, TRANS_UDFX3, TRANS_UDFX4, "
                 + "TRANS_UDFX5, TRANS_UDFX6, ZADD_USER, ZADD_DATE) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, "
                 + "@p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20, @p21)",
-                TRANS_CODE, TRANS_DATE == DateTime.MinValue ? (object)null : TRANS_DATE, WH_CODE, UID_CODE, TRANS_TP_CODE, BAT_NO, BAT_DT, ITEM_NO,
+                TRANS_CODE, TRANS_DATE, WH_CODE, UID_CODE, TRANS_TP_CODE, BAT_NO, BAT_DT, ITEM_NO,
                 sign * TRANS_QTY, sign * TRANS_QTY2, CCY_CODE, XCHG_RATE, UNIT_PRICE, REFX_NO, TRANS_UDFX1, TRANS_UDFX2, TRANS_UDFX3, TRANS_UDFX4,
                 TRANS_UDFX5, TRANS_UDFX6, ZZLOGON_ID, DateTime.Now);
             Rows.Open();
