@@ -423,13 +423,17 @@ namespace Ixlelin.Framework.UI
         public void AddWxfPanel(WebCellsPanel grid) { _Grids.Add(grid); }
         public void AddToolBar(WebBTNS toolbar) { _Toolbar = toolbar; }
 
-        /// <summary>Gives each control, the lookup, its option and the panel store the value posted under its name.</summary>
+        /// <summary>
+        /// Gives each control, the lookup, its option and the panel store the value posted under its name;
+        /// on DEFAULT (New) the controls start empty, so that AM.Default's values show.
+        /// </summary>
         public void OnInit(HttpContext context)
         {
             HttpRequest request = context.Request;
+            bool clear = (request["ZZEventArgs"] ?? "").Split(';')[0] == "DEFAULT";
             foreach (AComponent c in _Forms.SelectMany(f => f.Objects))
             {
-                if (request[c.Name] != null) { c.Text = request[c.Name]; }
+                if (request[c.Name] != null && !clear) { c.Text = request[c.Name]; }
             }
             if (_Lookup != null)
             {

@@ -15,13 +15,16 @@ namespace UID08025A.Tests
         public void NewFillsTheEmptyFieldsWithDefaultsAndOpensThemForInput()
         {
             Sql("INSERT INTO ZZDEFAULT VALUES ('UID08025A', 'REFX_NO', 'DEF'), ('UID08025A', 'TRANS_DATE', '2026-01-31')");
-            String html = Open("IsPostBack", "Y", "ZZEventArgs", "DEFAULT", "ZZEventStatus", "ADDNEW", "Txt_TMRHDTM_WH_CODE", "WH2");
+            String html = Open(Fields("TM0000000007", "OLD-REF", "C02", "2026-12-01", "Txt_TMRHDTM_TM_ODTP_RMKS", "shown memo",
+                "ZZEventArgs", "DEFAULT", "ZZEventStatus", "ADDNEW"));
             Assert.Equal("", Exceptions(html));
+            Assert.Equal("", Field(html, "Txt_TMRHDTM_TM_NO"));
             Assert.Equal("C01", Field(html, "Txt_TMRHDTM_COMP_CODE"));
             Assert.Equal("TRF", Field(html, "Txt_TMRHDTM_TRANS_CODE"));
             Assert.Equal("DEF", Field(html, "Txt_TMRHDTM_REFX_NO"));
             Assert.Equal("2026-01-31", Field(html, "Txt_TMRHDTM_TRANS_DATE"));
-            Assert.Equal("WH2", Field(html, "Txt_TMRHDTM_WH_CODE"));
+            Assert.Equal("", Field(html, "Txt_TMRHDTM_WH_CODE"));
+            Assert.Matches("name=\"Txt_TMRHDTM_TM_ODTP_RMKS\"[^>]*></textarea>", html);
             Assert.Equal("ADDNEW", Field(html, "ZZVIEW_STATUS_CODE"));
             Assert.DoesNotContain("name=\"Txt_TMRHDTM_COMP_CODE\" readonly", html);
         }
