@@ -17,7 +17,11 @@ setup() {
     fi
     local version
     version="$(ls /etc/postgresql | sort -V | tail -1)"
-    pg_ctlcluster "$version" main start 2>/dev/null || true
+    if ! pg_isready -q -h localhost; then
+        # A server killed with the machine leaves its socket lock, whose PID may be reused.
+        rm -f /var/run/postgresql/.s.PGSQL.*
+        pg_ctlcluster "$version" main start 2>/dev/null || true
+    fi
     for _ in $(seq 60); do pg_isready -q -h localhost && break; sleep 1; done
     runuser -u postgres -- psql -q -tAc "SELECT 1 FROM pg_roles WHERE rolname = 'erp'" | grep -q 1 \
         || runuser -u postgres -- psql -q -c "CREATE ROLE erp LOGIN PASSWORD 'erp'"
