@@ -300,7 +300,7 @@ namespace Ixlelin.UserPanel
 			QLite.Make();
 			QueryRows Rows = new QueryRows(base.Trans);
 			Rows.CommandText = QLite.SQLStatement;
-			Rows.Top = 10;
+			Rows.Top = objEventArgs.Top;
 			Rows.Open();
 
 			Wxf pWxf = new Wxf();
@@ -697,6 +697,8 @@ namespace Ixlelin.UserPanel
 		
 		public UID08025AE UserDefine(XEventArgs cMethod, UID08025AE _Entity)
 		{
+			if ( !_DocsPermission.AccessRight("UID08025A", base.ZZLOGON_ID, "UPDATE") ) { _Entity.Exceptions.Add(new LogisticException("UID08025A", "NotUpdateRight", "")); return _Entity; }
+
 			if (_Entity.TM_NO == "") 
 			{
 				throw new LogisticException("TM_NO", "DataMiss", ""); 

@@ -75,10 +75,8 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "TM_NO";
                     
                     _UID08025AV.ZZPanels["UID08025A", "lookup"] = _UID08025AV.ZZLookup;
-                    // When no column option is set, the stored column is the lookup text itself,
-                    // unlike the other branches, while the search column sent to the model is
-                    // TM_NO.
-                    _UID08025AV.ZZPanels["UID08025A", "column"] = _UID08025AV.ZZLookup; 
+                    // The stored column stays empty, so a later ACTIVETAB restores this branch.
+                    _UID08025AV.ZZPanels["UID08025A", "column"] = _UID08025AV.ZZWebOption; 
                 }
             }
             else if (cDefined_Code == "PICKUP") 
@@ -285,6 +283,7 @@ namespace Ixlelin.UserPanel
             #region catch (Exception e) 
             catch (Exception e) 
             {
+                _UID08025AV.Exceptions.Add(new LogisticException("UID08025A", "SystemError", ""));
                 ZZTrace.Error ( ZFILE_NAME, e );
                 try 
                 {

@@ -29,6 +29,14 @@ namespace UID08025A.Tests
             return Open(new String[] { "IsPostBack", "Y", "ZZEventArgs", "RETRIEVE;LOOKUP", "Txt_TMRHDTM_TM_NO", "TM0000000001", "Txt_Quick_Lookup", text }.Concat(more).ToArray());
         }
 
+        /// <summary>Changes the tab, posting the panel store of the page.</summary>
+        private static String Tab(String html)
+        {
+            String[] store = Regex.Matches(html, "name=\"(ZZPNL\\$[^\"]*)\" value=\"([^\"]*)\"").Cast<Match>()
+                .SelectMany(m => new[] { m.Groups[1].Value, HttpUtility.HtmlDecode(m.Groups[2].Value) }).ToArray();
+            return Open(new[] { "IsPostBack", "Y", "ZZEventArgs", "RETRIEVE;ACTIVETAB" }.Concat(store).ToArray());
+        }
+
         private static String[] Grid(String html)
         {
             return Regex.Matches(html, "PICKUP&amp;ZZEventOpts=[^\"]*\">([^<]*)</button>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
@@ -109,13 +117,13 @@ namespace UID08025A.Tests
         public void TheTabBringsBackTheSearchFromThePanelStore()
         {
             Sql("INSERT INTO ZZSETTING VALUES ('ZZLOOKUP_ANY_COLUMN', 'NO')");
-            String found = Lookup("bb", "Txt_Quick_Field", "TMRHDTM.REFX_NO");
-            String[] store = Regex.Matches(found, "name=\"(ZZPNL\\$[^\"]*)\" value=\"([^\"]*)\"").Cast<Match>()
-                .SelectMany(m => new[] { m.Groups[1].Value, HttpUtility.HtmlDecode(m.Groups[2].Value) }).ToArray();
-            String html = Open(new[] { "IsPostBack", "Y", "ZZEventArgs", "RETRIEVE;ACTIVETAB" }.Concat(store).ToArray());
+            String html = Tab(Lookup("bb", "Txt_Quick_Field", "TMRHDTM.REFX_NO"));
             Assert.Equal("TM0000000002", Field(html, "Txt_TMRHDTM_TM_NO"));
             Assert.Equal("bb", Field(html, "Txt_Quick_Lookup"));
             Assert.Contains("<option value=\"TMRHDTM.REFX_NO\" selected>", html);
+            Sql("DELETE FROM ZZSETTING");
+            html = Tab(Lookup("0000000003"));
+            Assert.Equal("TM0000000003", Field(Lookup("0000000003", "Txt_Quick_Field", Field(html, "Txt_Quick_Field")), "Txt_TMRHDTM_TM_NO"));
         }
 
         [Fact]

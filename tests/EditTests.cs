@@ -52,6 +52,7 @@ namespace UID08025A.Tests
             }
             html = Post("ADDNEW", "", Fields("", "R1", "C99").Select(v => v == "WH2" ? "WH9" : v).ToArray());
             Assert.Equal("<li>COMP_CODE DataNotFd C99</li><li>WH_REFX DataNotFd WH9</li>", Exceptions(html));
+            Assert.Equal("<li>UID08025A SystemError </li>", Exceptions(Post("ADDNEW", "", Fields("", "R1234567890AB"))));
             Assert.Equal(0L, Sql("SELECT COUNT(*) FROM TMRHDTM"));
             Assert.Equal(0L, Sql("SELECT COUNT(*) FROM ZZHDKEY"));
         }
@@ -103,12 +104,14 @@ namespace UID08025A.Tests
         public void ALogonWithoutTheRightChangesNothing()
         {
             Memo("TM0000000001");
+            Sql("INSERT INTO TMRDTLM (TM_NO, TM_DT, ITEM_NO, TRANS_QTY) VALUES ('TM0000000001', '1', 'A', 5)");
             Sql("INSERT INTO ZZLIVE VALUES ('CLERK', 'CLERK', 'EN'); INSERT INTO ZZRIGHT VALUES ('UID08025A', 'CLERK', 'ACCESS')");
             String[] clerk = { "ZZLiveBlock", "CLERK" };
             Assert.Equal("<li>UID08025A NotAddnewRight </li>", Exceptions(Post("ADDNEW", "", clerk.Concat(Fields("")).ToArray())));
             Assert.Equal("<li>UID08025A NotUpdateRight </li>", Exceptions(Post("UPDATE", "", clerk.Concat(Fields("TM0000000001", "NEW")).ToArray())));
             Assert.Equal("<li>UID08025A NotDeleteRight </li>", Exceptions(Post("DELETE", "", clerk.Concat(Fields("TM0000000001")).ToArray())));
-            Assert.Equal("TM0000000001|R", Sql("SELECT string_agg(TM_NO || '|' || REFX_NO, ',') FROM TMRHDTM"));
+            Assert.Equal("<li>UID08025A NotUpdateRight </li>", Exceptions(Post("USERDEF;POSTED;POST", "", clerk.Concat(Fields("TM0000000001")).ToArray())));
+            Assert.Equal("TM0000000001|R|Draft|0", Sql("SELECT string_agg(TM_NO || '|' || REFX_NO || '|' || ODTP_STATUS, ',') || '|' || (SELECT COUNT(*) FROM TRANTBM) FROM TMRHDTM"));
         }
     }
 }
