@@ -342,7 +342,6 @@ namespace Ixlelin.UserPanel
 		{
 			if ( !_DocsPermission.AccessRight("UID08025A", base.ZZLOGON_ID, "ACCESS") ) { _Entity.Exceptions.Add(new LogisticException("UID08025A", "NotAccessRight", "")); return _Entity; }
 
-			List<UID08025AE> cTMRHDTMEntitys = new List<UID08025AE>();
 			/// Retrieve	
 			CriteriaRetrieve  objRetrieveEntity = new CriteriaRetrieve(typeof(TMRHDTMEntity));
 			objRetrieveEntity.Top = objEventArgs.Top;
@@ -406,31 +405,31 @@ namespace Ixlelin.UserPanel
 			}
 			/// < Data Permission >
 			_DataPermission.AccessCondition(objCondition);
-			List<TMRHDTMEntity> cTMRHDTMEntitys_2 = Trans.RetrieveEntitys<TMRHDTMEntity>(objRetrieveEntity);
-			ZZTrace.Debug(ZFILE_NAME, "...123456...[" + cTMRHDTMEntitys_2.Count);
+			List<TMRHDTMEntity> cTMRHDTMEntitys = Trans.RetrieveEntitys<TMRHDTMEntity>(objRetrieveEntity);
+			ZZTrace.Debug(ZFILE_NAME, "...123456...[" + cTMRHDTMEntitys.Count);
 			
 			/// Error Handling
-			if ((cTMRHDTMEntitys_2.Count == 0) && (objEventArgs.UDEF_CODE == "NEXT"))
+			if ((cTMRHDTMEntitys.Count == 0) && (objEventArgs.UDEF_CODE == "NEXT"))
 			{
 				_Entity.Exceptions.Add(new LogisticException("TM_NO", "DataEOF", "DataEOF")); return _Entity;
 			}
-			else if ((cTMRHDTMEntitys_2.Count == 0) && (objEventArgs.UDEF_CODE == "PREV"))
+			else if ((cTMRHDTMEntitys.Count == 0) && (objEventArgs.UDEF_CODE == "PREV"))
 			{
 				_Entity.Exceptions.Add(new LogisticException("TM_NO", "DataBOF", "DataBOF")); return _Entity;
 			}
-			else if ((cTMRHDTMEntitys_2.Count == 0) && ((objEventArgs.UDEF_CODE == "FIRST") || (objEventArgs.UDEF_CODE == "LAST")))
+			else if ((cTMRHDTMEntitys.Count == 0) && ((objEventArgs.UDEF_CODE == "FIRST") || (objEventArgs.UDEF_CODE == "LAST")))
 			{
 				_Entity.Exceptions.Add(new LogisticException("TM_NO", "DataBlank",  "DataBlank")); return _Entity;
 			}
-			else if ((cTMRHDTMEntitys_2.Count == 0) && (objEventArgs.UDEF_CODE == "LOOKUP")) 
+			else if ((cTMRHDTMEntitys.Count == 0) && (objEventArgs.UDEF_CODE == "LOOKUP")) 
 			{
 				// Blank for Lookup
 			}
-			else if ((cTMRHDTMEntitys_2.Count == 0) && (objEventArgs.UDEF_CODE == "ACTIVETAB")) 
+			else if ((cTMRHDTMEntitys.Count == 0) && (objEventArgs.UDEF_CODE == "ACTIVETAB")) 
 			{
 				// Blank for Activation
 			}
-			else if (cTMRHDTMEntitys_2.Count == 0) 
+			else if (cTMRHDTMEntitys.Count == 0) 
 			{
 				if (objEventArgs.UDEF_CODE == "CANCEL") 
 				{
@@ -441,7 +440,7 @@ namespace Ixlelin.UserPanel
 			}
 			else
 			{
-				TMRHDTMEntity cEntity = cTMRHDTMEntitys_2[0]; 
+				TMRHDTMEntity cEntity = cTMRHDTMEntitys[0]; 
 				ZZTrace.IXLELIN_DEBUG_LOG = true;
 
 				// Normal Operation encountered.
@@ -720,7 +719,7 @@ namespace Ixlelin.UserPanel
 				throw new LogisticException("TM_NO", "Posted", _Entity.TM_NO);
 			}
 			cTMRHDTMEntity.ODTP_STATUS = "C" ;
-			Trans.SaveChanges((EntityObject)cTMRHDTMEntity ); 
+			Trans.SaveChanges(cTMRHDTMEntity ); 
 
 
 			CriteriaRetrieve objRetrieveEntity_2 = new CriteriaRetrieve(typeof(TMRDTLMEntity));
@@ -757,36 +756,36 @@ namespace Ixlelin.UserPanel
 
 				// Initial Variables
 				ZZTRANTBM XZZTRANTBM = new ZZTRANTBM();
-				(XZZTRANTBM as ZXTRANTBM).TRANS_CODE	 = cTMRHDTMEntity.TRANS_CODE;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_DATE	 = cTMRHDTMEntity.TRANS_DATE;
-				(XZZTRANTBM as ZXTRANTBM).WH_CODE		 = cTMRHDTMEntity.WH_CODE;
-				(XZZTRANTBM as ZXTRANTBM).ZZLOGON_ID	 = ZZLOGON_ID;
+				XZZTRANTBM.TRANS_CODE	 = cTMRHDTMEntity.TRANS_CODE;
+				XZZTRANTBM.TRANS_DATE	 = cTMRHDTMEntity.TRANS_DATE;
+				XZZTRANTBM.WH_CODE		 = cTMRHDTMEntity.WH_CODE;
+				XZZTRANTBM.ZZLOGON_ID	 = ZZLOGON_ID;
 				XZZTRANTBM.ZZLiveBlock					 = ZZLiveBlock;
-				(XZZTRANTBM as ZXTRANTBM).UID_CODE		 = ZFILE_NAME;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_TP_CODE	 = "TM";
-				(XZZTRANTBM as ZXTRANTBM).Trans			 = Trans;
-				(XZZTRANTBM as ZXTRANTBM).BAT_DT		 = cTMRDTLMEntity.TM_DT;
-				(XZZTRANTBM as ZXTRANTBM).BAT_NO		 = cTMRDTLMEntity.TM_NO;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_QTY		 = cTMRDTLMEntity.TRANS_QTY;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_QTY2	 = cTMRDTLMEntity.TRANS_QTY2;
-				(XZZTRANTBM as ZXTRANTBM).CCY_CODE		 = cTMRDTLMEntity.CCY_CODE;
-				(XZZTRANTBM as ZXTRANTBM).XCHG_RATE		 = cTMRDTLMEntity.XCHG_RATE;
-				(XZZTRANTBM as ZXTRANTBM).UNIT_PRICE	 = cTMRDTLMEntity.UNIT_PRICE;
-				(XZZTRANTBM as ZXTRANTBM).REFX_NO		 = cTMRDTLMEntity.REFX_NO;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_UDFX1	 = cTMRDTLMEntity.TRANS_UDFX1;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_UDFX2	 = cTMRDTLMEntity.TRANS_UDFX2;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_UDFX3	 = cTMRDTLMEntity.TRANS_UDFX3;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_UDFX4	 = cTMRDTLMEntity.TRANS_UDFX4;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_UDFX5	 = cTMRDTLMEntity.TRANS_UDFX5;
-				(XZZTRANTBM as ZXTRANTBM).TRANS_UDFX6	 = cTMRDTLMEntity.TRANS_UDFX6;
-				(XZZTRANTBM as ZXTRANTBM).ITEM_NO		 = cTMRDTLMEntity.ITEM_NO;
+				XZZTRANTBM.UID_CODE		 = ZFILE_NAME;
+				XZZTRANTBM.TRANS_TP_CODE	 = "TM";
+				XZZTRANTBM.Trans			 = Trans;
+				XZZTRANTBM.BAT_DT		 = cTMRDTLMEntity.TM_DT;
+				XZZTRANTBM.BAT_NO		 = cTMRDTLMEntity.TM_NO;
+				XZZTRANTBM.TRANS_QTY		 = cTMRDTLMEntity.TRANS_QTY;
+				XZZTRANTBM.TRANS_QTY2	 = cTMRDTLMEntity.TRANS_QTY2;
+				XZZTRANTBM.CCY_CODE		 = cTMRDTLMEntity.CCY_CODE;
+				XZZTRANTBM.XCHG_RATE		 = cTMRDTLMEntity.XCHG_RATE;
+				XZZTRANTBM.UNIT_PRICE	 = cTMRDTLMEntity.UNIT_PRICE;
+				XZZTRANTBM.REFX_NO		 = cTMRDTLMEntity.REFX_NO;
+				XZZTRANTBM.TRANS_UDFX1	 = cTMRDTLMEntity.TRANS_UDFX1;
+				XZZTRANTBM.TRANS_UDFX2	 = cTMRDTLMEntity.TRANS_UDFX2;
+				XZZTRANTBM.TRANS_UDFX3	 = cTMRDTLMEntity.TRANS_UDFX3;
+				XZZTRANTBM.TRANS_UDFX4	 = cTMRDTLMEntity.TRANS_UDFX4;
+				XZZTRANTBM.TRANS_UDFX5	 = cTMRDTLMEntity.TRANS_UDFX5;
+				XZZTRANTBM.TRANS_UDFX6	 = cTMRDTLMEntity.TRANS_UDFX6;
+				XZZTRANTBM.ITEM_NO		 = cTMRDTLMEntity.ITEM_NO;
 
 				ZZTrace.Debug(ZFILE_NAME, "UID08025A_POSTED.....A");
 				
 				XZZTRANTBM.DecreaseTransaction();
 
-				(XZZTRANTBM as ZXTRANTBM).TRANS_UDFX1	 = cTMRDTLMEntity.TRANS_UDFN1;
-				(XZZTRANTBM as ZXTRANTBM).WH_CODE		 = cTMRHDTMEntity.WH_REFX;
+				XZZTRANTBM.TRANS_UDFX1	 = cTMRDTLMEntity.TRANS_UDFN1;
+				XZZTRANTBM.WH_CODE		 = cTMRHDTMEntity.WH_REFX;
 				XZZTRANTBM.IncreaseTransaction();
 				ZZTrace.Debug(ZFILE_NAME, "UID08025A_POSTED.....B");
 
