@@ -26,7 +26,7 @@ namespace Ixlelin.UserPanel
         private DateTime _TRANS_DATE;
         private String _WH_CODE = "";
         private String _WH_REFX = "";
-        private String _REFX_no = "";
+        private String _REFX_NO = "";
         private String _TM_ODTP_RMKS = "";
 
         [AttributeMapping (TableName="TMRHDTM", ColumnName="TM_NO")] 
@@ -88,8 +88,8 @@ namespace Ixlelin.UserPanel
         [AttributeMapping (TableName="TMRHDTM", ColumnName="REFX_NO")] 
         public String REFX_NO 
         {
-            set { _REFX_no = value; }
-            get { return _REFX_no; }
+            set { _REFX_NO = value; }
+            get { return _REFX_NO; }
         }
 
         [AttributeMapping (TableName="TMRHDTM", ColumnName="TM_ODTP_RMKS")] 

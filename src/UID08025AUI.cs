@@ -304,7 +304,7 @@ namespace Ixlelin.UserPanel
         }
         
         /// <summary>
-        /// User Iterface Initialize (First Execute)
+        /// User Interface Initialize (First Execute)
         /// </summary>
         public override void OnInit(System.Web.HttpContext objHttpContext)
         {
@@ -313,7 +313,6 @@ namespace Ixlelin.UserPanel
             // with it.
             base.DbName = _UID08025AV.DbName;
 
-            base.DbName = _UID08025AV.DbName;
             base.ZZEventArgs = _UID08025AV.ZZEventArgs;
             base.ZZVIEW_STATUS_CODE = _UID08025AV.ZZVIEW_STATUS_CODE;
             

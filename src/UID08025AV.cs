@@ -327,12 +327,12 @@ _UID08025AEntity.COMP_CODE = _Convert.ToString(this.objTMRHDTM_COMP_CODE.Text);
             objLiveManagement.DbName = DbName;
             // The logon id comes from the live session block named by ZZLiveBlock. If that block
             // holds no LOGON_ID, the permission check further down runs for that missing id.
-            ZZLOGON_ID = objLiveManagement[(this.ZZLiveBlock)].getValue("LOGON_ID");
+            ZZLOGON_ID = objLiveManagement[this.ZZLiveBlock].getValue("LOGON_ID");
             // A language posted in the status data takes priority. The session language is only
             // the fallback when none was posted.
             if (LOGON_LANG == "")
             {
-                LOGON_LANG = objLiveManagement[(this.ZZLiveBlock)].getValue("LOGON_LANG");
+                LOGON_LANG = objLiveManagement[this.ZZLiveBlock].getValue("LOGON_LANG");
             }
             //Define XConvert
             _Convert.ZZLiveBlock = this.ZZLiveBlock;
